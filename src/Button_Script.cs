@@ -1,0 +1,60 @@
+using UnityEngine;
+
+public class Button_Script : MonoBehaviour 
+{
+    public enum Command 
+    {
+        Jump,
+        Sprint,
+        Jog,
+        Roll
+    }
+
+    public Player_Controller_Script m_playerScript;
+    public Button_Script.Command m_command;
+
+	// Update is called once per frame.
+	void Update () 
+    {
+        // Check all touch events.
+        foreach (Touch touch in Input.touches)
+        {
+            // Check collider collision with the touch event.
+            if (guiTexture.HitTest(touch.position))
+            {
+                // Check the button command.
+                switch (m_command)
+                {
+                    case Button_Script.Command.Jump:
+                    {
+                        m_playerScript.StartState(Player_Controller_Script.State.Jump);
+                        break;
+                    }
+                    case Button_Script.Command.Jog:
+                    {
+                        // Holding Jog lowers AndroidX by 2 per second of touch delta time.
+                        m_playerScript.AndroidX += -2.0f * touch.deltaTime;
+                        break;
+                    }
+                    case Button_Script.Command.Sprint:
+                    {
+                        m_playerScript.Sprint();
+                        break;
+                    }
+                    case Button_Script.Command.Roll:
+                    {
+                        m_playerScript.StartState(Player_Controller_Script.State.Roll);
+                        break;
+                    }
+                }
+
+                // Only the first touch that hits the button is handled each frame.
+                return;
+            }
+            
+            // Any touch that misses this button resets AndroidX. This means another finger
+            // elsewhere cancels a Jog held in a later touch.
+            m_playerScript.AndroidX = 0.0f;
+        }
+    }
+}
