@@ -22,7 +22,8 @@ public class Player_Controller_Script : MonoBehaviour
         PosCheckpoint,
         EnterCarriage,
         LeaveCarriage,
-        IdleLookingAround
+        IdleLookingAround,
+        BaseState = Run
 	};
 	public enum Facing
 	{
