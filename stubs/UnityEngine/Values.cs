@@ -64,6 +64,11 @@ namespace UnityEngine
 		public static Color red { get { return new Color( 1f, 0f, 0f ); } }
 		public static Color white { get { return new Color( 1f, 1f, 1f ); } }
 		public static Color black { get { return new Color( 0f, 0f, 0f ); } }
+
+		public static bool operator ==( Color a, Color b ) { return a.r == b.r && a.g == b.g && a.b == b.b && a.a == b.a; }
+		public static bool operator !=( Color a, Color b ) { return !( a == b ); }
+		public override bool Equals( object other ) { return other is Color && this == (Color)other; }
+		public override int GetHashCode() { return r.GetHashCode() ^ g.GetHashCode() ^ b.GetHashCode() ^ a.GetHashCode(); }
 	}
 
 	public struct Rect
