@@ -125,6 +125,8 @@ public class Leaderboard_Script : MonoBehaviour
         {
             Debug.Log( "Platomic Score failed to save because of " + saveres.ErrorCode + ": " + saveres.ErrorDescription );
         }
+
+        yield return StartCoroutine( ListScores() );
     }
 
     IEnumerator SaveTotalScore()

@@ -593,7 +593,7 @@ public class Player_Controller_Script : MonoBehaviour
 
     private bool ShouldJog()
     {
-        return Input.GetKey(KeyCode.LeftArrow) || Input.GetKey(KeyCode.A);
+        return Input.GetKey(KeyCode.LeftArrow) || Input.GetKey(KeyCode.A) || GetHorizontalInput() < 0;
     }
 
     private bool ShouldSprint()
