@@ -134,4 +134,47 @@ static class Scene
 		hazard.m_delay = 1f;
 		return hazard;
 	}
+
+	static GameObject Shown( string name )
+	{
+		return Add<Renderer>( name ).gameObject;
+	}
+
+	// A three-arrow minigame whose failure kills the runner on a far hazard.
+	public static MiniGame_Script MiniGame( Player_Controller_Script player, Score_Manager_Script scores )
+	{
+		MiniGame_Script game = Add<MiniGame_Script>( "Minigame" );
+		game.m_cursorLight = Shown( "Cursor Light" );
+		game.m_cursorDark = Shown( "Cursor Dark" );
+		game.m_fail = Shown( "Fail" );
+		game.m_checkpoint = Shown( "Checkpoint" );
+		for( int slot = 0; slot < 3; slot++ )
+		{
+			game.m_combinations.Add( Shown( "Arrow" ) );
+			game.m_userInput.Add( At( Add<Renderer>( "Input" ), slot ).gameObject );
+		}
+		game.m_timerText = Add<TextMesh>( "Timer" );
+		game.m_miniGameCamera = Add<Camera>( "Minigame Camera" );
+		game.m_miniGameCamera.enabled = false;
+		game.m_gameCamera = player.m_mainCamera;
+		game.m_playerScript = player;
+		game.m_scoreManagerScript = scores;
+		game.m_timerSource = Add<AudioSource>( "Timer Sound" );
+		game.m_timerAudioClips.AddRange( new[] { new AudioClip(), new AudioClip() } );
+		game.m_respawnScript = Hazard( "Far Laser", 100f, player, scores );
+		return game;
+	}
+
+	// The key for a shown arrow, told apart by its rotation.
+	public static KeyCode Arrow( MiniGame_Script game, int slot )
+	{
+		float x = game.m_combinations[ slot ].transform.rotation.x;
+		return x == 0.5f ? KeyCode.UpArrow : x == -0.5f ? KeyCode.DownArrow : x == 0f ? KeyCode.LeftArrow : KeyCode.RightArrow;
+	}
+
+	public static void TypeCombination( MiniGame_Script game )
+	{
+		for( int slot = 0; slot < 3; slot++ )
+			Tap( Arrow( game, slot ) );
+	}
 }
