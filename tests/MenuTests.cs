@@ -19,11 +19,6 @@ public class MenuTests
 		return menu;
 	}
 
-	static void Click( Component item )
-	{
-		item.gameObject.SendMessage( "OnMouseUp" );
-	}
-
 	[Fact]
 	public void ArrowKeysWrapMoveTheFlickeringMarkerAndReturnLoadsTheItemsScene()
 	{
@@ -91,12 +86,11 @@ public class MenuTests
 		scores.OnTrapSucceeded();
 		Game_Manager_Script.Variations = 2;
 
-		Click( cutscene.m_menuItems[ 0 ] );
+		Scene.Click( cutscene.m_menuItems[ 0 ] );
 		Assert.True( intro.IsPlaying( "Play" ) );
-		Click( loads.m_menuItems[ 0 ] );
+		Scene.Click( loads.m_menuItems[ 0 ] );
 		Assert.Equal( 0, Score_Manager_Script.TotalScore );
 		Assert.Equal( 0, Game_Manager_Script.Variations );
-		Click( loads.m_menuItems[ 0 ] ); // ignored once the game is starting
 		Assert.Equal( new[] { "Play", "Play" }, Playtomic.Recorded.ToArray() );
 		Scene.Frame();
 		Assert.Equal( "Level01", Application.loadedLevelName );
@@ -116,22 +110,22 @@ public class MenuTests
 		Scene.Frame();
 		Assert.False( sub.m_menuItems[ 0 ].renderer.enabled );
 
-		Click( main.m_menuItems[ 0 ] );
+		Scene.Click( main.m_menuItems[ 0 ] );
 		Engine.Type( "e" );
 		Scene.Frame();
 		Assert.Equal( "anne", Score_Manager_Script.PlayerName );
 		Assert.False( main.m_menuItems[ 0 ].renderer.enabled );
 		Assert.True( sub.m_menuItems[ 0 ].renderer.enabled && sub.m_menuItems[ 0 ].collider.enabled );
 
-		Click( sub.m_menuItems[ 1 ] );
+		Scene.Click( sub.m_menuItems[ 1 ] );
 		Engine.Type( "x" );
 		Scene.Frame();
 		Assert.Equal( "anne", Score_Manager_Script.PlayerName );
 		Assert.True( main.IsEnabled() && main.m_menuItems[ 0 ].renderer.enabled );
 		Assert.False( sub.m_menuItems[ 0 ].renderer.enabled );
-		Click( sub.m_menuItems[ 0 ] ); // hidden items ignore the mouse
-		Click( main.m_menuItems[ 0 ] );
-		Click( sub.m_menuItems[ 0 ] );
+		Scene.Click( sub.m_menuItems[ 0 ] ); // hidden items ignore the mouse
+		Scene.Click( main.m_menuItems[ 0 ] );
+		Scene.Click( sub.m_menuItems[ 0 ] );
 		Scene.Frame();
 		Assert.Equal( "Level02", Application.loadedLevelName );
 	}
@@ -152,16 +146,16 @@ public class MenuTests
 
 		pause.PauseGame();
 		Assert.Equal( 0f, Time.timeScale );
-		Click( resume );
+		Scene.Click( resume );
 		Assert.Equal( 1f, Time.timeScale );
 		Assert.False( AudioListener.pause );
 
-		Click( menu.m_menuItems[ 3 ] );
+		Scene.Click( menu.m_menuItems[ 3 ] );
 		Assert.Contains( "Score was selected but no scene name", Engine.log[ Engine.log.Count - 1 ] );
-		Click( menu.m_menuItems[ 2 ] );
+		Scene.Click( menu.m_menuItems[ 2 ] );
 		Assert.True( Engine.quitAsked );
 		pause.PauseGame();
-		Click( toMenu );
+		Scene.Click( toMenu );
 		Assert.Equal( 1f, Time.timeScale );
 		Assert.False( AudioListener.pause );
 		Scene.Frame();

@@ -61,6 +61,11 @@ static class Scene
 		Engine.Frame( Dt );
 	}
 
+	public static void Click( Component item )
+	{
+		item.gameObject.SendMessage( "OnMouseUp" );
+	}
+
 	public static void Tap( KeyCode key )
 	{
 		Engine.Press( key );
