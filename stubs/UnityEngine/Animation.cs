@@ -9,9 +9,7 @@ namespace UnityEngine
 	{
 		Default = 0,
 		Once = 1,
-		Loop = 2,
-		PingPong = 4,
-		ClampForever = 8
+		Loop = 2
 	}
 
 	public sealed class AnimationEvent
@@ -20,7 +18,6 @@ namespace UnityEngine
 		public string functionName;
 		public string stringParameter;
 		public int intParameter;
-		public float floatParameter;
 	}
 
 	// length is settable here, as there are no imported clips to read it from.

@@ -169,8 +169,7 @@ namespace UnityEngine
 				{
 					Send( (MonoBehaviour)component, animationEvent.functionName, type =>
 						type == typeof( string ) ? animationEvent.stringParameter
-						: type == typeof( int ) ? animationEvent.intParameter
-						: type == typeof( float ) ? (object)animationEvent.floatParameter : animationEvent );
+						: type == typeof( int ) ? (object)animationEvent.intParameter : animationEvent );
 				}
 			}
 		}

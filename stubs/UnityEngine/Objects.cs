@@ -38,7 +38,7 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return m_gameObject; } }
 		public Transform transform { get { return m_gameObject.transform; } }
-		public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
+		public string tag { get { return m_gameObject.tag; } }
 		public override string name { get { return m_gameObject.name; } set { m_gameObject.name = value; } }
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
@@ -96,10 +96,6 @@ namespace UnityEngine
 			this.name = name;
 			transform = AddComponent<Transform>();
 			Engine.m_scene.Add( this );
-		}
-
-		public GameObject() : this( "New Game Object" )
-		{
 		}
 
 		public Component AddComponent( Type componentType )

@@ -27,18 +27,13 @@ namespace UnityEngine
 
 	public enum RuntimePlatform
 	{
-		OSXEditor,
-		OSXPlayer,
 		WindowsPlayer,
-		WindowsEditor,
-		LinuxPlayer,
 		Android
 	}
 
 	public enum EventType
 	{
 		KeyDown,
-		KeyUp,
 		Repaint
 	}
 
