@@ -33,6 +33,7 @@ public class LeaderboardTests
 		} );
 
 		Scene.RunUntil( () => Application.loadedLevelName == "Score" );
+		Assert.Equal( Game_Manager_Script.PlayTime, Game_Manager_Script.TotalTime ); // the level's time added
 		Scene.Frame();
 
 		Assert.Equal( "1", screen.m_numbers[ 0 ].text );
