@@ -33,7 +33,8 @@ public class LeaderboardTests
 		} );
 
 		Scene.RunUntil( () => Application.loadedLevelName == "Score" );
-		Assert.Equal( Game_Manager_Script.PlayTime, Game_Manager_Script.TotalTime ); // the level's time added
+		// The level's time was added at the trigger, before that frame's clock tick.
+		Assert.Equal( Game_Manager_Script.PlayTime - Scene.Dt, Game_Manager_Script.TotalTime, 3 );
 		Scene.Frame();
 
 		Assert.Equal( "1", screen.m_numbers[ 0 ].text );
