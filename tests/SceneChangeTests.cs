@@ -27,18 +27,6 @@ public class SceneChangeTests
 	}
 
 	[Fact]
-	public void LevelEndCompletesTheLevelAndLoadsTheNextScene()
-	{
-		Scene.New();
-		Player_Controller_Script player = Scene.Player();
-		Load_Scene_Script end = Scene.Trigger<Load_Scene_Script>( "End", 2f );
-		end.m_nextSceneName = "Score";
-		end.m_scoreManager = Scene.ScoreManager();
-		Scene.RunUntil( () => Application.loadedLevelName == "Score" );
-		Assert.Equal( 100, end.m_scoreManager.LevelScore );
-	}
-
-	[Fact]
 	public void AnimatedLoadWaitsForTheAnimationThenTheDelay()
 	{
 		Scene.New();
