@@ -36,7 +36,7 @@ public class AnimEvent_Script : MonoBehaviour
         }
         
         // Track current key frame index.
-        if (m_frame == -1)
+        if (m_frame == -1 || frame < m_frame)
         {
             // start index at given frame.
             m_currentIndex = m_keyFrames.FindIndex(item => { return item == frame; });

@@ -51,9 +51,11 @@ public class Button_Script : MonoBehaviour
                 // Only the first touch that hits the button is handled each frame.
                 return;
             }
-            
-            // Any touch that misses this button resets AndroidX. This means another finger
-            // elsewhere cancels a Jog held in a later touch.
+        }
+
+        // The Jog button resets AndroidX in every frame in which no touch hits it.
+        if (m_command == Button_Script.Command.Jog)
+        {
             m_playerScript.AndroidX = 0.0f;
         }
     }

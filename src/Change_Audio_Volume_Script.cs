@@ -84,10 +84,10 @@ public class Change_Audio_Volume_Script : MonoBehaviour
                     source.audio.volume -= 0.1f;
                 }
 
-                // Exact float equality: stepping in 0.1 increments may never hit m_defaultVolume
-                // exactly, so the fade can keep going.
-                if (source.audio.volume == m_defaultVolume)
+                // The fade stops at m_defaultVolume once a step reaches or passes it.
+                if (m_increase ? source.audio.volume >= m_defaultVolume : source.audio.volume <= m_defaultVolume)
                 {
+                    source.audio.volume = m_defaultVolume;
                     m_setVolumeOverTime = false;
                 }
             }

@@ -147,8 +147,8 @@ public class MiniGame_Script : MonoBehaviour {
 		}
 
 		if (m_timerText != null) {
-			int mins = (int)(m_totalTime / 60);
-			int seconds = (int)(m_totalTime % 60);
+			int mins = (int)((m_totalTime - Time.time) / 60);
+			int seconds = (int)((m_totalTime - Time.time) % 60);
 			m_timerText.text = string.Format("Time {0}:{1}", mins, seconds);
 		}
 

@@ -98,17 +98,20 @@ public class AudioTests
 	}
 
 	[Fact]
-	public void VolumeChangeFadesEverySourceTheWayTheFirstNeedsOrSetsItAtOnce()
+	public void VolumeChangeFadesEverySourceToTheDefaultAndStaysOrSetsItAtOnce()
 	{
 		Change_Audio_Volume_Script fade = Zone<Change_Audio_Volume_Script>();
 		fade.m_changeTimer = 0.5f;
-		fade.m_audioSources.Add( Scene.Add<AudioSource>( "Quiet" ) );
-		fade.m_audioSources.Add( Scene.Add<AudioSource>( "Loud" ) );
-		fade.m_audioSources[ 0 ].volume = 0.2f;
+		fade.m_defaultVolume = 0.3f;
+		fade.m_audioSources.Add( Scene.Add<AudioSource>( "Music" ) );
+		fade.m_audioSources.Add( Scene.Add<AudioSource>( "Voices" ) );
 		Enter();
 		Scene.Run( 0.5f );
-		Assert.Equal( new[] { 0.3f, 1.1f }, fade.m_audioSources.ConvertAll( source => (float)System.Math.Round( source.volume, 3 ) ) );
+		Assert.Equal( new[] { 0.9f, 0.9f }, fade.m_audioSources.ConvertAll( source => (float)System.Math.Round( source.volume, 3 ) ) );
+		Scene.Run( 5f ); // seven steps of a tenth down, then no more
+		Assert.Equal( new[] { 0.3f, 0.3f }, fade.m_audioSources.ConvertAll( source => source.volume ) );
 		fade.m_changeTimer = -1f;
+		fade.m_defaultVolume = 1f;
 		fade.SetDefaultSoundVolume();
 		Assert.Equal( new[] { 1f, 1f }, fade.m_audioSources.ConvertAll( source => source.volume ) );
 	}

@@ -47,7 +47,9 @@ public class CheckpointTests
 	[Fact]
 	public void RightCombinationSavesTheCheckpointScoresAndLiftsTheTrigger()
 	{
+		Scene.At( m_player, -50f ); // about 10 s of running before the checkpoint
 		StartMinigame();
+		Assert.Equal( "Time 0:10", m_game.m_timerText.text );
 		Assert.True( m_checkpoint.m_animationComponent.IsPlaying( "light" ) );
 		Scene.Run( 2.1f );
 		Assert.False( m_game.m_combinations.Exists( arrow => arrow.renderer.enabled ) );
@@ -62,7 +64,7 @@ public class CheckpointTests
 		Assert.True( m_player.m_mainCamera.enabled );
 		Assert.Equal( State.PosCheckpoint, m_player.CurrentState );
 		m_player.MoveToLastCheckpoint();
-		Assert.InRange( m_player.transform.position.x, 1.5f, 2f ); // where it touched the trigger, plus 0.5
+		Assert.InRange( m_player.transform.position.x, 1.5f, 2.1f ); // where it touched the trigger, plus 0.5
 	}
 
 	[Fact]

@@ -43,6 +43,26 @@ public class SimpleScriptTests
 	}
 
 	[Fact]
+	public void KeyFramedClipPlayedAgainStepsThroughToItsEnd()
+	{
+		Scene.New();
+		AnimEvent_Script keyed = Scene.Add<AnimEvent_Script>( "Effect" );
+		keyed.m_animationName = "death";
+		keyed.m_keyFrames.AddRange( new[] { 0, 6, 12 } );
+		keyed.m_updateAnimTime = true;
+		AnimationClip death = Scene.Clip( keyed.animation, "death", 0.6f, false, "PlayAnimation", "idle" );
+		foreach( int frame in keyed.m_keyFrames )
+			death.AddEvent( new AnimationEvent { time = frame / 30f, functionName = "SetFrame", intParameter = frame } );
+		Scene.Clip( keyed.animation, "idle", 1f, true );
+
+		for( int play = 0; play < 2; play++ )
+		{
+			keyed.animation.Play( "death" );
+			Scene.RunUntil( () => keyed.animation.IsPlaying( "idle" ) );
+		}
+	}
+
+	[Fact]
 	public void SimplePlayerJogsRunsRightWalksLeftAndJumpsSlowerInTheAir()
 	{
 		Scene.New();

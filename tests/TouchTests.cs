@@ -19,9 +19,8 @@ public class TouchTests
 		Application.platform = RuntimePlatform.Android;
 		Player_Controller_Script player = Scene.Player();
 		player.m_minSpeed = 3f;
-		// Every button that a touch misses zeroes AndroidX, so Jog's own button updates last.
-		Button( Button_Script.Command.Jump, player, 200f );
 		Button( Button_Script.Command.Jog, player, 0f );
+		Button( Button_Script.Command.Jump, player, 200f );
 		Scene.RunUntil( () => player.CurrentState == Player_Controller_Script.State.Run );
 
 		for( int frame = 0; frame < 6; frame++ )
@@ -31,6 +30,9 @@ public class TouchTests
 		}
 		Assert.Equal( Player_Controller_Script.State.Jog, player.CurrentState );
 		Assert.Equal( 3f, player.CurrentSpeed );
+
+		Scene.Run( 2 * Scene.Dt ); // the finger lifts: no touches
+		Assert.Equal( Player_Controller_Script.State.Run, player.CurrentState );
 
 		Engine.SetTouches( new Touch { position = new Vector2( 250f, 50f ), deltaTime = Scene.Dt } );
 		Scene.Frame();
