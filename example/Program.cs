@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 static class Program
@@ -64,7 +65,7 @@ static class Program
 		else if( scene == "Level01" )
 		{
 			Console.WriteLine( "scene={0} state={1} x={2:F2} time={3} deaths={4} score={5}", scene,
-				Enum.GetNames( typeof( Player_Controller_Script.State ) ).First( name => Enum.Parse<Player_Controller_Script.State>( name ) == s_player.CurrentState ),
+				typeof( Player_Controller_Script.State ).GetFields( BindingFlags.Public | BindingFlags.Static ).First( field => s_player.CurrentState.Equals( field.GetValue( null ) ) ).Name,
 				s_player.transform.position.x, s_game.m_timeDisplay.text, s_game.m_variationsText.text, s_scores.m_scoreText.text );
 		}
 		else if( scene == "Score" )
@@ -142,7 +143,7 @@ static class Program
 		s_player.m_runAnimation = Clip( animation, "run", 0.8f, WrapMode.Loop );
 		s_player.m_idleAnimation = Clip( animation, "idle", 2f, WrapMode.Loop );
 		s_player.m_jumpAnimation = Clip( animation, "jump", 0.6f, WrapMode.Once );
-		s_player.m_rollAnimation = Clip( animation, "roll", 0.6f, WrapMode.Once );
+		s_player.m_rollAnimation = Clip( animation, "roll", 0.6f, WrapMode.Once, "SetRunState" );
 		s_player.m_joggingAnimation = Clip( animation, "jog", 0.8f, WrapMode.Loop );
 		s_player.m_sprintAnimation = Clip( animation, "sprint", 0.8f, WrapMode.Loop );
 		s_player.m_player_anim_event_script = s_player.gameObject.AddComponent<Player_AnimEvent_Script>();

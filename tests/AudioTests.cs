@@ -26,11 +26,11 @@ public class AudioTests
 		return zone;
 	}
 
-	// The player steps in at x = 7.
-	void Enter()
+	// The player steps in at x = 7, or where told.
+	void Enter( float x = 7f )
 	{
 		Scene.Frame();
-		m_player.transform.position = new Vector3( 7f, 0f, 0f );
+		m_player.transform.position = new Vector3( x, 0f, 0f );
 		Scene.Frame();
 	}
 
@@ -65,10 +65,10 @@ public class AudioTests
 	[Fact]
 	public void DecreasingZoneVolumeFollowsTheRatioOfXToTheEntryX()
 	{
-		Audio_Delta_Decrease_Script zone = Zone<Audio_Delta_Decrease_Script>();
-		Enter();
+		Audio_Delta_Decrease_Script zone = Scene.At( Zone<Audio_Delta_Decrease_Script>(), -10f, 0.5f );
+		Enter( -12f ); // left of 0 the ratio falls below 1 as the player moves on
 		Step( 0.25f );
-		Assert.Equal( 7.25f / 7f, zone.audio.volume, 4 );
+		Assert.Equal( 11.75f / 12f, zone.audio.volume, 4 );
 		Away();
 		Scene.Frame();
 		Assert.Equal( 0f, zone.audio.volume );

@@ -64,12 +64,15 @@ namespace UnityEngine
 			m_states[ newName ] = new AnimationState { name = newName, clip = clip };
 		}
 
-		// Starts the clip of that name from time 0; an unknown name plays nothing.
+		// Starts the clip of that name from time 0; a clip already playing goes on where it is, and an
+		// unknown name plays nothing.
 		public bool Play( string animation )
 		{
 			AnimationState state = this[ animation ];
 			if( state == null )
 				return false;
+			if( state.m_playing )
+				return true;
 			if( m_current != null )
 				m_current.m_playing = false;
 			m_current = state;
@@ -100,23 +103,35 @@ namespace UnityEngine
 			bool loop = state.clip.wrapMode == WrapMode.Loop;
 			state.m_fresh = false;
 			state.time += deltaTime;
-			float to = loop ? state.time : Math.Min( state.time, state.clip.length );
+			if( !SendEvents( state, from, fresh, loop ? state.time : Math.Min( state.time, state.clip.length ) ) )
+				return;
+			if( state.time >= state.clip.length )
+			{
+				if( loop )
+				{
+					// A wrap starts the next pass: its events from the clip's start up to the new time go too.
+					state.time -= state.clip.length;
+					SendEvents( state, 0f, true, state.time );
+				}
+				else
+					state.m_playing = false;
+			}
+		}
+
+		// Sends the clip's events after from (or at it, where fresh) up to to; false once one has
+		// started another clip.
+		private bool SendEvents( AnimationState state, float from, bool fresh, float to )
+		{
 			foreach( AnimationEvent animationEvent in state.clip.m_events.ToArray() )
 			{
 				if( ( animationEvent.time > from || ( fresh && animationEvent.time == from ) ) && animationEvent.time <= to )
 				{
 					Engine.SendEvent( gameObject, animationEvent );
 					if( m_current != state )
-						return;
+						return false;
 				}
 			}
-			if( state.time >= state.clip.length )
-			{
-				if( loop )
-					state.time -= state.clip.length;
-				else
-					state.m_playing = false;
-			}
+			return true;
 		}
 	}
 }

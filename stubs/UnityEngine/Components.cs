@@ -107,10 +107,11 @@ namespace UnityEngine
 	{
 	}
 
-	// lastOneShot (a stand-in member) is the last clip PlayOneShot was given.
+	// lastOneShot (a stand-in member) is the last clip PlayOneShot was given. volume stays within 0..1.
 	public class AudioSource : Behaviour
 	{
-		public float volume = 1f;
+		private float m_volume = 1f;
+		public float volume { get { return m_volume; } set { m_volume = System.Math.Max( 0f, System.Math.Min( 1f, value ) ); } }
 		public bool mute;
 		public AudioClip clip;
 		public bool isPlaying { get; private set; }
