@@ -35,10 +35,9 @@ public class Audio_Delta_Decrease_Script : MonoBehaviour
 
         if (delta >= m_min && delta <= m_max) 
         {
-            // Volume becomes the ratio of the current x to the entry x. With an entry x of 100 and
-            // a current x of 110 this is 1.1, so the result depends on where the zone sits along
-            // the x axis.
-            audioVolume = m_currentPositionX / m_initalPositionX;
+            // Volume falls with the ratio of the distance from the entry x to the trigger's width.
+            // In a 20-wide box, 5 units in gives 0.75, wherever the zone sits along the x axis.
+            audioVolume = 1.0f - delta / collider.bounds.size.x;
             // The band moves forward one step, so volume only changes once per step crossed in +x.
             m_min = m_max;
             m_max += m_rate;

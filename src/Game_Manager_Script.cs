@@ -91,7 +91,10 @@ public class Game_Manager_Script : MonoBehaviour
     public void IncreaseVariation()
     {
         m_noofVariations++;
-        m_variationsText.text = m_noofVariations.ToString();
+        if ( m_variationsText != null )
+        {
+            m_variationsText.text = m_noofVariations.ToString();
+        }
     }
 
     public void SetBackgroundMusic( AudioState state )
@@ -170,11 +173,11 @@ public class Game_Manager_Script : MonoBehaviour
             }
         }
 
-        if ( Input.GetKey( KeyCode.Space ) )
+        if ( Input.GetKeyDown( KeyCode.Space ) )
         {
             if ( !string.IsNullOrEmpty( m_nextSceneName ) )
             {
-                // Space loads the next scene from any state, including while paused.
+                // Space loads the next scene once per press from any state, including while paused.
                 Application.LoadLevel( m_nextSceneName );
             }
             else

@@ -27,9 +27,9 @@ public class Leave_Carriage_Script : MonoBehaviour
 
         m_playerScript.SetPlayerPosition( m_newPosition );
 
-        // Position is set before the checkpoint state starts, so that state begins from the new
+        // Position is set before the configured state starts, so that state begins from the new
         // position.
-        m_playerScript.StartState( Player_Controller_Script.State.PosCheckpoint );
+        m_playerScript.StartState( m_playerState );
 
         if ( m_mainCamera != null )
         {

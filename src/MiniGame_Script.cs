@@ -127,6 +127,9 @@ public class MiniGame_Script : MonoBehaviour {
 		// Both limits are absolute times on the Time.time clock, not durations.
 		m_totalTime = Time.time + data.m_totalTime;
 		m_checkpointPosition = data.m_checkpointPosition;
+		if (m_timerText != null) {
+			m_timerText.transform.localScale = m_originalTextScale;
+		}
 		Initialise ();
 		m_currentState = State.Running;
 	}
@@ -261,6 +264,7 @@ public class MiniGame_Script : MonoBehaviour {
 		if (remainingSeconds < 0) {
 			remainingSeconds = 0;
 			MiniGameCompleted();
+			return;
 		}
 
 		if (m_timerText != null) {

@@ -111,6 +111,7 @@ public class Player_Controller_Script : MonoBehaviour
 	private State m_previousState = State.Idle;
 
 	private Vector3 m_move = new Vector3();
+	private float m_jumpVelocity = 0.0f;
 
     private float m_minMove = 1.0f;
 
@@ -403,6 +404,7 @@ public class Player_Controller_Script : MonoBehaviour
                 m_currentAnim = m_idleAnimation.name;
             }
             m_currentSpeed = 0f;
+            UpdateBreathSound(false);
             break;
 		case State.Jog:
 			m_currentAnim = m_joggingAnimation.name;
@@ -448,7 +450,7 @@ public class Player_Controller_Script : MonoBehaviour
 			// This value is reused unchanged as the vertical velocity every jump frame; with
 			// gravity 10, height 10 and a 60 fps frame it is about 1.67, then multiplied by
 			// deltaTime again in Update.
-			m_move.y = m_gravity * Time.deltaTime * m_jumpHeight;
+			m_jumpVelocity = m_gravity * Time.deltaTime * m_jumpHeight;
 			m_currentAnim = m_jumpAnimation.name;
             UpdateBreathSound(false);
 
@@ -836,7 +838,7 @@ public class Player_Controller_Script : MonoBehaviour
 		// While jumping the speed stays the same.
         if (m_currentState == State.Jump)
         {
-            newYVector = m_move.y;
+            newYVector = m_jumpVelocity;
         }
 
         m_move.x = moveX * m_currentSpeed * Time.deltaTime;

@@ -223,9 +223,9 @@ public class Player_Script : MonoBehaviour
 		
 		if( Input.GetKey(KeyCode.UpArrow) &&  m_controller.isGrounded )
 		{
-			// Example: height 3, jump speed 2 at 60 fps gives 3*10*(1/60)*2 = 1.0 upward, so jump
-			// strength depends on frame rate.
-			velocity.y = m_jumpHeight*10.0f*Time.deltaTime * m_jumpSpeed;
+			// Example: height 3 and jump speed 2 give 3*10*2 = 60 upward per second, scaled by the
+			// frame time once below.
+			velocity.y = m_jumpHeight*10.0f * m_jumpSpeed;
 
 			if (m_currentState != PlayerState.StartJump)
 			{

@@ -174,6 +174,9 @@ public class Score_Manager_Script : MonoBehaviour {
 	//the global score for all the traps
 	private int m_levelTrapsScore;
 
+	//the score deducted for deaths in this level, as far as OnDeath could take it
+	private int m_levelVariationsScore;
+
 	private bool m_canAssignCheckPointBonus = true;
 
 	/// <summary>
@@ -266,6 +269,7 @@ public class Score_Manager_Script : MonoBehaviour {
 		m_levelScore = 0;
 		m_comboFactor = 0;
 		m_levelTrapsScore = 0;
+		m_levelVariationsScore = 0;
 
 		// reset the Checkpoint bonus
 		m_canAssignCheckPointBonus = true;
@@ -402,6 +406,7 @@ public class Score_Manager_Script : MonoBehaviour {
 
 		//subtract this base by the the number of times player has died thus far
 		int variationScore = m_levelsScoreMap[m_currentLevel].m_variations * m_variationsFactor;
+		int scoreBeforeDeath = m_totalGameScore;
 		
 		m_totalGameScore -= variationScore;
 
@@ -410,6 +415,7 @@ public class Score_Manager_Script : MonoBehaviour {
 		{
 			m_totalGameScore = 0;
 		}
+		m_levelVariationsScore += scoreBeforeDeath - m_totalGameScore;
 
 		//update the text in the UI
 		UpdateScoreText();
@@ -523,7 +529,7 @@ public class Score_Manager_Script : MonoBehaviour {
 		int subScore = (overloadTime * m_timeFactor);
 
 		// The score can go negative here; no floor is applied, unlike OnDeath.
-		m_levelScore = m_levelTrapsScore + m_allCheckPointScore + checkPointBonus - subScore;
+		m_levelScore = m_levelTrapsScore + m_allCheckPointScore + checkPointBonus - subScore - m_levelVariationsScore;
 
 		m_levelsScoreMap[m_currentLevel].m_score = m_levelScore;
 	}

@@ -104,7 +104,7 @@ public class Score_Screen_Script : MonoBehaviour
 		foreach (ScoreEnums.ResultType resultType in Enum.GetValues(typeof(ScoreEnums.ResultType)))
 		{
 			// Stars from Poor up to the earned one are queued, so Good shows three stars in turn.
-			if (index > m_starObject.Count || resultType > myStar)
+			if (index >= m_starObject.Count || resultType > myStar)
 			{
 				break;
 			}
@@ -201,15 +201,15 @@ public class Score_Screen_Script : MonoBehaviour
 			{
 				m_levelNameText.text = m_scoreTitleText[curLevelIndex];
 			}
-			//next level
-			if( m_nextLevelNames.Count <= curLevelIndex )
-			{
-				Debug.LogError("Score_Screen_Script has an invalid Next Level Name for the current level - " + lastPlayedScoreData.m_level );
-			}
-			else
-			{
-				m_nextLevel = m_nextLevelNames[curLevelIndex];
-			}
+		}
+		//next level
+		if( m_nextLevelNames.Count <= curLevelIndex )
+		{
+			Debug.LogError("Score_Screen_Script has an invalid Next Level Name for the current level - " + lastPlayedScoreData.m_level );
+		}
+		else
+		{
+			m_nextLevel = m_nextLevelNames[curLevelIndex];
 		}
 	}
 

@@ -55,17 +55,16 @@ public class Username_Script : MonoBehaviour {
 		{
 			return;
 		}
-		if(Event.current.type == EventType.KeyDown)
+		if(Event.current.type != EventType.KeyDown)
 		{
 			m_username = m_username.Trim();
-			// If the name has any character outside letters, digits and underscore, one character
-			// is removed from the end per key press. This only cleans the offending character when
-			// it was the last one typed.
+			// On the GUI passes after a key has been applied, every character outside letters,
+			// digits and underscore is removed from the name, wherever it was typed.
 			if(!System.Text.RegularExpressions.Regex.IsMatch(m_username, "^[a-zA-Z0-9_]+$")) 
 			{ 
 				if(m_username.Length - 1 >= 0)
 				{
-					m_username = m_username.Remove(m_username.Length-1);
+					m_username = System.Text.RegularExpressions.Regex.Replace(m_username, "[^a-zA-Z0-9_]", "");
 				}
 			}
 			m_username = m_username.Trim();

@@ -63,12 +63,12 @@ public class AudioTests
 	}
 
 	[Fact]
-	public void DecreasingZoneVolumeFollowsTheRatioOfXToTheEntryX()
+	public void DecreasingZoneVolumeFallsWithTheDistanceInOverTheZonesWidth()
 	{
-		Audio_Delta_Decrease_Script zone = Scene.At( Zone<Audio_Delta_Decrease_Script>(), -10f, 0.5f );
-		Enter( -12f ); // left of 0 the ratio falls below 1 as the player moves on
+		Audio_Delta_Decrease_Script zone = Zone<Audio_Delta_Decrease_Script>();
+		Enter();
 		Step( 0.25f );
-		Assert.Equal( 11.75f / 12f, zone.audio.volume, 4 );
+		Assert.Equal( 0.95f, zone.audio.volume, 4 ); // 1 - 0.25 / 5
 		Away();
 		Scene.Frame();
 		Assert.Equal( 0f, zone.audio.volume );

@@ -101,16 +101,17 @@ public class CarriageTests
 	}
 
 	[Fact]
-	public void LeavingMovesTheRunnerToItsCheckpointPoseAndWidensTheView()
+	public void LeavingMovesTheRunnerIntoItsConfiguredStateAndWidensTheView()
 	{
 		Leave_Carriage_Script leave = Scene.Trigger<Leave_Carriage_Script>( "Leave", 2f );
+		leave.m_playerState = State.IdleLookingAround;
 		leave.m_playerScript = m_player;
 		leave.m_newPosition = new Vector3( 30f, 0f, 0f );
 		leave.m_mainCamera = m_player.m_mainCamera;
 		leave.m_fieldOfView = 70f;
 		m_enter.transform.position = new Vector3( 50f, 0f, 0f );
 
-		Scene.RunUntil( () => m_player.CurrentState == State.PosCheckpoint );
+		Scene.RunUntil( () => m_player.CurrentState == State.IdleLookingAround );
 		Assert.Equal( 30f, m_player.transform.position.x );
 		Assert.Equal( 70f, m_player.m_mainCamera.fieldOfView );
 	}

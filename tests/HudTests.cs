@@ -32,6 +32,9 @@ public class HudTests
 		Scene.Frame();
 		player.StartState( Player_Controller_Script.State.Death );
 		Assert.Equal( "1", game.m_variationsText.text );
+		game.m_variationsText = null; // a scene without a deaths counter
+		player.StartDeathState();
+		Assert.Equal( 2, Game_Manager_Script.Variations );
 		Scene.Run( 2f );
 		Assert.Equal( "0:0:2", game.m_timeDisplay.text );
 
@@ -47,8 +50,11 @@ public class HudTests
 		game.SetLevelTime();
 		Assert.Equal( 2 * Game_Manager_Script.PlayTime, Game_Manager_Script.TotalTime );
 
+		Engine.RegisterScene( "Level_Select", () => Scene.GameManager( Scene.Player() ).m_nextSceneName = "Score" );
 		Engine.Press( KeyCode.Space );
 		Scene.Frame();
+		Assert.Equal( "Level_Select", Application.loadedLevelName );
+		Scene.Run( 0.2f ); // held on: no further load
 		Assert.Equal( "Level_Select", Application.loadedLevelName );
 	}
 

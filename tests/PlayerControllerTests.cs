@@ -37,6 +37,8 @@ public class PlayerControllerTests
 
 		Hold( KeyCode.W, 1 );
 		Assert.Equal( State.Jump, player.CurrentState );
+		Scene.Run( 0.3f );
+		Assert.Equal( 10 * 10f * 10f * Scene.Dt * Scene.Dt, player.transform.position.y, 3 ); // ten frames at the jump's speed, gravity x height x the first frame's time
 		Scene.RunUntil( () => player.CurrentState == State.Run );
 		Hold( KeyCode.DownArrow, 1 );
 		Assert.Equal( State.Roll, player.CurrentState );

@@ -66,10 +66,12 @@ public class ScoreScreenTests
 	}
 
 	[Fact]
-	public void GoodShowsAllThreeStarsInOrderAndALevelWithoutAColourIsWhite()
+	public void GoodShowsAllThreeStarsInOrderALevelWithoutAColourIsWhiteAndWithoutATitleStillNamesItsNextScene()
 	{
 		Score_Screen_Script screen = AfterLevel( Game_Manager_Script.Levels.Train, 20000 );
+		screen.m_levelNameText = null;
 		Scene.Run( 2.3f );
+		Assert.Equal( "Ending", screen.GetNextSceneName() );
 		Assert.Equal( Color.white, screen.m_scoreValueText.renderer.material.color );
 		Assert.Equal( new[] { true, true, false }, Shown( screen ) );
 		Scene.Run( 1f );

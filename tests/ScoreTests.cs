@@ -6,7 +6,7 @@ using Levels = Game_Manager_Script.Levels;
 public class ScoreTests
 {
 	[Fact]
-	public void LevelScoreIsTrapsPlusCheckpointsPlusBonusLessTheTimePenalty()
+	public void LevelScoreIsTrapsPlusCheckpointsPlusBonusLessTheDeathsAndTheTimePenalty()
 	{
 		Scene.New();
 		Player_Controller_Script player = Scene.Player();
@@ -23,8 +23,8 @@ public class ScoreTests
 		Scene.Run( 3f );
 
 		scores.OnLevelComplete();
-		Assert.Equal( 176, scores.LevelScore ); // 10 + 20 + 50 + 100 - (3 - 1) x 2
-		Assert.Equal( "176", scores.m_scoreText.text );
+		Assert.Equal( 166, scores.LevelScore ); // 10 + 20 + 50 + 100 - 10 - (3 - 1) x 2
+		Assert.Equal( "166", scores.m_scoreText.text );
 		ScoreData level = scores.GetLastPlayedLevelScoreData();
 		Assert.Equal( new float[] { 1, 50 }, new[] { level.m_variations, level.m_checkpointBonus } );
 		Assert.Equal( Result.Poor, scores.GetLastPlayedLevelStar() );

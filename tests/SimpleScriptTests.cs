@@ -83,7 +83,7 @@ public class SimpleScriptTests
 		}
 		Engine.Press( KeyCode.UpArrow );
 		Scene.Frame();
-		Assert.True( player.transform.position.y > 0f );
+		Assert.Equal( 3f * 10f * 2f * Scene.Dt, player.transform.position.y, 4 ); // height x gravity x jump speed, one frame
 		x = player.transform.position.x;
 		Scene.Frame();
 		Assert.Equal( 0.8f * 3f * Scene.Dt, player.transform.position.x - x, 4 );
