@@ -35,9 +35,9 @@ public class Player_AnimEvent_Script : MonoBehaviour {
 			return;
 		}
 
-		// Only set the state to running if we're not already in the base state.
+		// Only set the state to running if we're not already running.
 		//
-		if (scriptRef.CurrentState != Player_Controller_Script.State.BaseState) {
+		if (scriptRef.CurrentState != Player_Controller_Script.State.Run) {
 			scriptRef.StartState(Player_Controller_Script.State.Run);
 		}
 	}

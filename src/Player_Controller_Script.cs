@@ -22,8 +22,7 @@ public class Player_Controller_Script : MonoBehaviour
         PosCheckpoint,
         EnterCarriage,
         LeaveCarriage,
-        IdleLookingAround,
-        BaseState = Run
+        IdleLookingAround
 	};
 	public enum Facing
 	{
@@ -581,16 +580,12 @@ public class Player_Controller_Script : MonoBehaviour
 
     private bool ShouldJump()
     {
-        bool space = Input.GetKeyDown(KeyCode.UpArrow) || Input.GetKeyDown(KeyCode.W);
-      
-        return space;
+        return Input.GetKeyDown(KeyCode.UpArrow) || Input.GetKeyDown(KeyCode.W);
     }
 
     private bool ShouldRoll()
     {
-        bool roll = (Input.GetKeyDown(KeyCode.DownArrow) || Input.GetKeyDown(KeyCode.S));
-
-        return roll;
+        return Input.GetKeyDown(KeyCode.DownArrow) || Input.GetKeyDown(KeyCode.S);
     }
 
     private bool ShouldJog()
@@ -673,10 +668,10 @@ public class Player_Controller_Script : MonoBehaviour
         {
             return;
         }
-		bool testStateSwitch = UpdateStateChange();
+		bool stateChanged = UpdateStateChange();
 
         float moveX = m_minMove;
-        float moveY = m_controller.velocity.z;
+        float moveZ = m_controller.velocity.z;
 
         if (DEBUG_MODE)
         {
@@ -777,9 +772,9 @@ public class Player_Controller_Script : MonoBehaviour
 					return;
 				}
                 moveX *= m_airDampOnJump;
-                moveY *= m_airDampOnJump;
+                moveZ *= m_airDampOnJump;
 			}
-			else if(testStateSwitch == false)
+			else if(stateChanged == false)
 			{
 				if (m_stateQueue.Count > 0)
 				{
@@ -800,7 +795,7 @@ public class Player_Controller_Script : MonoBehaviour
 			ShouldChangeToJumpOrRoll();
 			// A roll only hands over to a queued jump after its clip ends; with an empty queue it
 			// stays in Roll.
-			if (m_animation.IsPlaying(m_rollAnimation.name) == false && testStateSwitch == false && m_stateQueue.Count > 0)
+			if (m_animation.IsPlaying(m_rollAnimation.name) == false && stateChanged == false && m_stateQueue.Count > 0)
 			{
                 if (m_player_anim_event_script != null)
                 {
@@ -843,7 +838,7 @@ public class Player_Controller_Script : MonoBehaviour
 
         m_move.x = moveX * m_currentSpeed * Time.deltaTime;
         m_move.y = newYVector * Time.deltaTime;
-		m_move.z = moveY;
+		m_move.z = moveZ;
 
         // Force the velocity to a certain bounds of move otherwise we can shoot the player into the skybox as the vertical
         // velocity is applied for several frames, causing the player control to be lost and sending it to orbit in our skybox
