@@ -63,15 +63,13 @@ public class Main_Menu_Script : MonoBehaviour
 	{
 		m_menuIsActive = show;
 
-		int count = 0;
 		foreach( Menu_Item_Script menuItem in m_menuItems )
 		{			
 			//renderer may not exist if a menu item renders children menu items or directly renders the submenu
-			bool enabled = show;
 			// Group items have no renderer of their own, so only the enabled flag and the collider
 			// are toggled for them.
 			if( menuItem.renderer != null )
-				menuItem.renderer.enabled = enabled;
+				menuItem.renderer.enabled = show;
 
 			menuItem.EnabledMenuItem = show;
 
@@ -81,11 +79,9 @@ public class Main_Menu_Script : MonoBehaviour
 			{
 				// The collider is toggled together with the renderer so hidden items cannot
 				// receive mouse events.
-				coll.isTrigger = enabled;
-				coll.enabled = enabled;
+				coll.isTrigger = show;
+				coll.enabled = show;
 			}
-
-			count++;
 		}
 
 		if( m_menuItemMarkerRender != null )
