@@ -124,11 +124,11 @@ public class Player_Script : MonoBehaviour
 	{
 		if( m_currentState == PlayerState.Walking )
 		{
-			bool left = Input.GetKeyUp(KeyCode.LeftArrow) || Input.GetKeyUp(KeyCode.A);
+			bool leftReleased = Input.GetKeyUp(KeyCode.LeftArrow) || Input.GetKeyUp(KeyCode.A);
 
-			bool right = Input.GetKeyUp(KeyCode.RightArrow) || Input.GetKeyUp(KeyCode.D);
+			bool rightReleased = Input.GetKeyUp(KeyCode.RightArrow) || Input.GetKeyUp(KeyCode.D);
 
-			if( left || right )
+			if( leftReleased || rightReleased )
 			{
 				animation.Play( m_idleAnimation.name );
 
@@ -138,18 +138,18 @@ public class Player_Script : MonoBehaviour
 			}
 		}
 
-		bool left2 = Input.GetKey(KeyCode.LeftArrow) || Input.GetKey(KeyCode.A);
+		bool leftHeld = Input.GetKey(KeyCode.LeftArrow) || Input.GetKey(KeyCode.A);
 
-		bool right2 = Input.GetKey(KeyCode.RightArrow) || Input.GetKey(KeyCode.D);
+		bool rightHeld = Input.GetKey(KeyCode.RightArrow) || Input.GetKey(KeyCode.D);
 
-		if( !left2 && !right2 )
+		if( !leftHeld && !rightHeld )
 		{
 			return;
 		}
 
 		float move = Time.deltaTime * m_walkSpeed;
 
-		if( left2 )
+		if( leftHeld )
 		{
 			move *= -1;
 		}
@@ -243,8 +243,6 @@ public class Player_Script : MonoBehaviour
 		}
 		
 		// velocity is per second, so it is scaled by the frame time before Move.
-		Vector3 v = velocity * Time.deltaTime;
-		
-		m_controller.Move(v);
+		m_controller.Move(velocity * Time.deltaTime);
 	}
 }
