@@ -8,7 +8,7 @@ public class Physics_Collider_Script : MonoBehaviour {
 	public GameObject m_collider;
 	public Player_Controller_Script m_playerScript;
 	private bool m_move = false;
-	private float m_count = 1.0f;
+	private float m_endPositionX = 1.0f;
 	// Use this for initialization
 	void Start () {
 		if (m_collider == null) {
@@ -20,7 +20,7 @@ public class Physics_Collider_Script : MonoBehaviour {
 		}
 
 		// End point is 15 units beyond the collider's starting x.
-		m_count = m_collider.transform.position.x + 15.0f;
+		m_endPositionX = m_collider.transform.position.x + 15.0f;
 	}
 
 	public void OnTriggerEnter(Collider other) {
@@ -42,7 +42,7 @@ public class Physics_Collider_Script : MonoBehaviour {
 		float posX = m_collider.transform.position.x + Time.deltaTime * m_playerScript.CurrentSpeed;
 		m_collider.transform.position = new Vector3(posX, m_collider.transform.position.y, m_collider.transform.position.z);
 			
-		if (m_collider.transform.position.x >= this.m_count) {
+		if (m_collider.transform.position.x >= this.m_endPositionX) {
 			// Lifting the collider by 100 units takes it out of the runner's path without
 			// destroying it.
 			m_collider.transform.position = new Vector3 (m_collider.transform.position.x, m_collider.transform.position.y + 100, m_collider.transform.position.z); 
