@@ -17,8 +17,8 @@ public class Start_Level_Script : MonoBehaviour {
 
 		// Every object tagged "Controls" must carry a GUITexture, or ConvertAll yields a null
 		// entry and the loops below will throw.
-		List<GameObject> go = new List<GameObject>(GameObject.FindGameObjectsWithTag("Controls"));
-		m_controls = go.ConvertAll((item) => item.GetComponent<GUITexture>());
+		List<GameObject> controlObjects = new List<GameObject>(GameObject.FindGameObjectsWithTag("Controls"));
+		m_controls = controlObjects.ConvertAll((item) => item.GetComponent<GUITexture>());
 		foreach(GUITexture texture in m_controls)
 		{
 			texture.enabled = false;
