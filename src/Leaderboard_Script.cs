@@ -55,20 +55,18 @@ public class Leaderboard_Script : MonoBehaviour
         }
     }
 
-    public void ReportScore( int sc, Game_Manager_Script.Levels leaderboardIdx )
+    public void ReportScore( int points, Game_Manager_Script.Levels level )
     {
-        m_currentScore = sc;
+        m_currentScore = points;
         // Remembered so ListScores later lists the same board this score went to.
-        m_currentLeaderboard = m_leaderboardLevelNameMap[ leaderboardIdx ];
+        m_currentLeaderboard = m_leaderboardLevelNameMap[ level ];
 
-        IEnumerator item = SaveScore( m_leaderboardLevelNameMap[ leaderboardIdx ], sc );
-        StartCoroutine( item );
+        StartCoroutine( SaveScore( m_leaderboardLevelNameMap[ level ], points ) );
     }
 
     public void ReportTotalGameScore()
     {
-        IEnumerator item = SaveTotalScore();
-        StartCoroutine( item );
+        StartCoroutine( SaveTotalScore() );
     }
 
     public Leaderboard_Data GetLeaderboardData( Game_Manager_Script.Levels level )
@@ -99,7 +97,7 @@ public class Leaderboard_Script : MonoBehaviour
         }
     }
 
-    IEnumerator SaveScore( string boardName, int sc )
+    IEnumerator SaveScore( string boardName, int points )
     {
         // Use coroutines and yields when waiting for a request
         // to return as this prevents blocking the main thread!
@@ -109,7 +107,7 @@ public class Leaderboard_Script : MonoBehaviour
 
         // Assign the score name and value
         score.Name = m_username;
-        score.Points = sc;
+        score.Points = points;
 
         // Waits for the request; the response is then looked up by the "Save" action name.
         yield return StartCoroutine( Playtomic.Leaderboards.Save( boardName, score, true, true, true ) );
