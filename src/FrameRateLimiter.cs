@@ -18,7 +18,7 @@ public class FrameRateLimiter : MonoBehaviour
     {
         // Target seconds per frame, e.g. frameRate 10 gives 0.1s; a frameRate of 0 makes this
         // infinity and the wait loop never ends.
-        deltaTime = 1f / (float)frameRate;
+        deltaTime = 1f / frameRate;
         oldTime = Time.realtimeSinceStartup;
         m_enabled = true;
     }
