@@ -11,7 +11,7 @@ public class Button_Script : MonoBehaviour
     }
 
     public Player_Controller_Script m_playerScript;
-    public Button_Script.Command m_command;
+    public Command m_command;
 
 	// Update is called once per frame.
 	void Update () 
@@ -25,23 +25,23 @@ public class Button_Script : MonoBehaviour
                 // Check the button command.
                 switch (m_command)
                 {
-                    case Button_Script.Command.Jump:
+                    case Command.Jump:
                     {
                         m_playerScript.StartState(Player_Controller_Script.State.Jump);
                         break;
                     }
-                    case Button_Script.Command.Jog:
+                    case Command.Jog:
                     {
                         // Holding Jog lowers AndroidX by 2 per second of touch delta time.
                         m_playerScript.AndroidX += -2.0f * touch.deltaTime;
                         break;
                     }
-                    case Button_Script.Command.Sprint:
+                    case Command.Sprint:
                     {
                         m_playerScript.Sprint();
                         break;
                     }
-                    case Button_Script.Command.Roll:
+                    case Command.Roll:
                     {
                         m_playerScript.StartState(Player_Controller_Script.State.Roll);
                         break;
@@ -54,7 +54,7 @@ public class Button_Script : MonoBehaviour
         }
 
         // The Jog button resets AndroidX in every frame in which no touch hits it.
-        if (m_command == Button_Script.Command.Jog)
+        if (m_command == Command.Jog)
         {
             m_playerScript.AndroidX = 0.0f;
         }
