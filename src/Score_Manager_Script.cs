@@ -305,15 +305,15 @@ public class Score_Manager_Script : MonoBehaviour {
 		//how combos work: (2*combo)
 		//combo accumulation: if collected 1 trap in Basement, score = 10
 		//if 2 traps in a row, you double that score
-		int myFinalFactor = m_comboFactor*2;
+		int comboMultiplier = m_comboFactor*2;
 
 		//nothing to decimate by, return one cuh!
-		if (myFinalFactor == 0)
+		if (comboMultiplier == 0)
 		{
-			myFinalFactor = 1;
+			comboMultiplier = 1;
 		}
 
-		int levelTrapScore = m_trapBaseFactor*myFinalFactor;
+		int levelTrapScore = m_trapBaseFactor*comboMultiplier;
 
 		m_levelTrapsScore += levelTrapScore;
 
@@ -325,14 +325,14 @@ public class Score_Manager_Script : MonoBehaviour {
 		m_comboFactor++;
 
 		//show combo text
-		if( myFinalFactor > 1 && m_comboText != null && m_comboValueText != null )
+		if( comboMultiplier > 1 && m_comboText != null && m_comboValueText != null )
 		{
 			m_comboText.renderer.enabled = true;
 
 			m_comboValueText.renderer.enabled = true;
 
 			//update the value text
-			m_comboValueText.text = string.Format("x{0}", myFinalFactor);
+			m_comboValueText.text = string.Format("x{0}", comboMultiplier);
 		}
 	}
 
@@ -518,18 +518,18 @@ public class Score_Manager_Script : MonoBehaviour {
 		int checkPointBonus = m_canAssignCheckPointBonus == true ? m_allCheckPointsCompletedBonus : 0;
 
 		//level time must be compensated by this
-		int overloadTime = (int)m_levelsScoreMap[m_currentLevel].m_time - m_perfectTime;
+		int overTime = (int)m_levelsScoreMap[m_currentLevel].m_time - m_perfectTime;
 		// underload time if sub-perfec
-		if (overloadTime < 0)
+		if (overTime < 0)
 		{
-			overloadTime = 0;
+			overTime = 0;
 		}
 		
 		//the player should be penalized for overrallping the clock
-		int subScore = (overloadTime * m_timeFactor);
+		int timePenalty = (overTime * m_timeFactor);
 
 		// The score can go negative here; no floor is applied, unlike OnDeath.
-		m_levelScore = m_levelTrapsScore + m_allCheckPointScore + checkPointBonus - subScore - m_levelVariationsScore;
+		m_levelScore = m_levelTrapsScore + m_allCheckPointScore + checkPointBonus - timePenalty - m_levelVariationsScore;
 
 		m_levelsScoreMap[m_currentLevel].m_score = m_levelScore;
 	}
