@@ -96,7 +96,7 @@ public class Score_Screen_Script : MonoBehaviour
 		}
 
 		ScoreData lastPlayedScoreData = m_scoreManagerScript.GetLastPlayedLevelScoreData();
-		ScoreEnums.ResultType myStar = m_scoreManagerScript.GetLastPlayedLevelStar();
+		ScoreEnums.ResultType earnedStar = m_scoreManagerScript.GetLastPlayedLevelStar();
 
 		int index = 0;
 
@@ -104,12 +104,12 @@ public class Score_Screen_Script : MonoBehaviour
 		foreach (ScoreEnums.ResultType resultType in Enum.GetValues(typeof(ScoreEnums.ResultType)))
 		{
 			// Stars from Poor up to the earned one are queued, so Good shows three stars in turn.
-			if (index >= m_starObject.Count || resultType > myStar)
+			if (index >= m_starObject.Count || resultType > earnedStar)
 			{
 				break;
 			}
 
-			if (resultType == myStar)
+			if (resultType == earnedStar)
 			{
 				// The earned star's sound plays only if its index is within the list.
 				if (index < m_starObject.Count)
@@ -178,13 +178,13 @@ public class Score_Screen_Script : MonoBehaviour
 
 		//set appropriate background base on the current lvel index
 		int count = 0;
-		foreach( Renderer backg in m_backgrounds )
+		foreach( Renderer background in m_backgrounds )
 		{
-			if( backg != null )
+			if( background != null )
 			{
 				// Only the background whose position matches the level index is shown; the rest
 				// are hidden.
-				backg.enabled = curLevelIndex == count;
+				background.enabled = curLevelIndex == count;
 			}
 
 			++count;
