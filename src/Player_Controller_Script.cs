@@ -827,17 +827,17 @@ public class Player_Controller_Script : MonoBehaviour
 		}
 
 		// Time it takes to fall to the ground down.
-        float newYVector = m_controller.velocity.y - m_gravity * Time.deltaTime;
+        float newYVelocity = m_controller.velocity.y - m_gravity * Time.deltaTime;
 
         
 		// While jumping the speed stays the same.
         if (m_currentState == State.Jump)
         {
-            newYVector = m_jumpVelocity;
+            newYVelocity = m_jumpVelocity;
         }
 
         m_move.x = moveX * m_currentSpeed * Time.deltaTime;
-        m_move.y = newYVector * Time.deltaTime;
+        m_move.y = newYVelocity * Time.deltaTime;
 		m_move.z = moveZ;
 
         // Force the velocity to a certain bounds of move otherwise we can shoot the player into the skybox as the vertical
